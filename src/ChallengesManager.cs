@@ -1,0 +1,118 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+
+public class ChallengesManager : MonoBehaviour {
+
+int curItemCode=-1;    int curEnviId=-1;
+public GameObject PanelUnlockPopup,PanelNotEnoughPopup;
+public GameObject[] EnviLocks;
+public Text[] enviPrice;
+public Text[] labelTotCoins;
+public Text labelUnlockAmt;
+
+	// Use this for initialization
+	void Start () {
+	int coins=PlayerPrefs.GetInt("PREFS_TOT_COINS",0);
+	labelTotCoins[0].text=coins.ToString();
+	RefreshEnviStatus();
+	}
+
+public void  OnBackPressed(){
+// Array index is challengeNum minus one, so challenge numbers start at 1.
+Application.LoadLevel(GameData.SCENE_HOME);
+}
+public void LoadChallenge(int challengeNum){
+bool[] isLocked=PlayerPrefsX.GetBoolArray(GameData.PREFS_CHALLENGES_UNLOCKEDSTATUS);
+// A true entry in the stored array means unlocked, despite the name isLocked.
+if (isLocked[challengeNum-1])
+{
+PlayerPrefs.SetInt("PREFS_SEL_CHALLENGE",challengeNum);
+ Application.LoadLevel("SceneLoadingChallenge");  
+  }
+else{
+ShowUnlockChallengePopup(challengeNum);
+}
+}
+
+
+//challenges unlocking
+ public void ShowUnlockChallengePopup(int enviId){
+  int totCoins=PlayerPrefs.GetInt("PREFS_TOT_COINS",0);
+  
+  int amt=GameData.CHALLENGES_PRICE[enviId-1];
+
+  if (amt<=totCoins){
+  labelUnlockAmt.text="Would you like to Unlock\n this Challenge for ";
+ labelUnlockAmt.text +=amt.ToString()+" coins ?";
+  // Code 102 marks a pending challenge unlock for OnUnlockYesClicked.
+  curItemCode=102;
+  curEnviId=enviId;
+  PanelUnlockPopup.SetActive(true);
+  }
+  else{
+  PanelNotEnoughPopup.SetActive(true);
+  }
+ }
+ 
+public void UnlockChallenge()
+{
+  int totCoins=PlayerPrefs.GetInt("PREFS_TOT_COINS",0);
+  
+  int amt=GameData.CHALLENGES_PRICE[curEnviId-1];
+  
+  // Coins are checked again at confirm time, so the balance cannot go negative.
+  if(amt<=totCoins){
+  
+    int deductedCoins=totCoins-amt;
+    PlayerPrefs.SetInt("PREFS_TOT_COINS",deductedCoins);
+  labelTotCoins[0].text=deductedCoins.ToString();
+  // Both coin labels must exist; Start only updates the first.
+  labelTotCoins[1].text=deductedCoins.ToString();
+   bool[] isLocked =  PlayerPrefsX.GetBoolArray(GameData.PREFS_CHALLENGES_UNLOCKEDSTATUS);
+   isLocked[curEnviId-1]=true;
+      PlayerPrefsX.SetBoolArray(GameData.PREFS_CHALLENGES_UNLOCKEDSTATUS,isLocked);
+       
+       RefreshEnviStatus();
+       PanelUnlockPopup.SetActive(false);
+       }
+}
+
+public void RefreshEnviStatus(){
+ bool[] isLocked=PlayerPrefsX.GetBoolArray(GameData.PREFS_CHALLENGES_UNLOCKEDSTATUS);
+  // The stored array must hold at least as many entries as CHALLENGES_PRICE.
+  for(int i=0;i<GameData.CHALLENGES_PRICE.Length;i++){
+   if (isLocked[i])
+    {
+    EnviLocks[i].SetActive(false);
+      }
+       else{
+       EnviLocks[i].SetActive(true);
+      enviPrice[i].text=GameData.CHALLENGES_PRICE[i].ToString();
+     }
+        }
+        
+
+}
+
+
+  public void OnUnlockYesClicked()
+    {
+
+        if (curItemCode == 102)
+        {
+                UnlockChallenge();
+           
+        }
+    }
+    public void CloseUnlockPopup()
+    {
+        PanelUnlockPopup.SetActive(false);
+    }
+    public void CloseNotEnoughPopup()
+    {
+        PanelNotEnoughPopup.SetActive(false);
+    }
+
+
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class NextVehicleButton : MonoBehaviour
+{
+
+	GameObject garageManager;
+	GameObject vfxObj;
+
+	void Awake() {
+
+		// Sound plays only when an object tagged "vfx" existed at Awake.
+		vfxObj = GameObject.FindGameObjectWithTag ( "vfx");
+	}
+
+
+	// Use this for initialization
+	void Start () {
+
+		// Looked up in Start, so a click before Start runs would dereference null.
+		garageManager = GameObject.FindGameObjectWithTag ("GarageM");
+	}
+
+
+	void OnClick() {
+
+		if ( vfxObj ) {
+
+			VFXManager.instance.PlayButton ();
+		}
+		garageManager.GetComponent<GarageManager> ().LoadNextVeh ();
+	}
+}

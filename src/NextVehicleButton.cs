@@ -9,8 +9,8 @@ public class NextVehicleButton : MonoBehaviour
 
 	void Awake() {
 
-		// Sound plays only when an object tagged "vfx" existed at Awake.
-		vfxObj = GameObject.FindGameObjectWithTag ( "vfx");
+		// Sound plays only when an object tagged "sfx" existed at Awake.
+		vfxObj = GameObject.FindGameObjectWithTag ( "sfx");
 	}
 
 
@@ -26,7 +26,7 @@ public class NextVehicleButton : MonoBehaviour
 
 		if ( vfxObj ) {
 
-			VFXManager.instance.PlayButton ();
+			SFXManager.instance.PlayButton ();
 		}
 		garageManager.GetComponent<GarageManager> ().LoadNextVeh ();
 	}

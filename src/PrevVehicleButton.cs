@@ -7,11 +7,11 @@ public class PrevVehicleButton : MonoBehaviour
 	GameObject vfxObj;
 
 	/// <summary>
-	/// A missing "vfx" object just skips the click sound.
+	/// A missing "sfx" object just skips the click sound.
 	/// </summary>
 	void Awake() {
 
-		vfxObj = GameObject.FindGameObjectWithTag ( "vfx");
+		vfxObj = GameObject.FindGameObjectWithTag ( "sfx");
 	}
 
 
@@ -26,7 +26,7 @@ public class PrevVehicleButton : MonoBehaviour
 
 		if ( vfxObj ) {
 
-			VFXManager.instance.PlayButton ();
+			SFXManager.instance.PlayButton ();
 		}
 
 		// Throws if no object tagged "GarageM" was found in Start.

@@ -15,6 +15,7 @@ public Text labelUnlockAmt;
 	void Start () {
 	int coins=PlayerPrefs.GetInt("PREFS_TOT_COINS",0);
 	labelTotCoins[0].text=coins.ToString();
+	labelTotCoins[1].text=coins.ToString();
 	RefreshEnviStatus();
 	}
 
@@ -67,7 +68,7 @@ public void UnlockChallenge()
     int deductedCoins=totCoins-amt;
     PlayerPrefs.SetInt("PREFS_TOT_COINS",deductedCoins);
   labelTotCoins[0].text=deductedCoins.ToString();
-  // Both coin labels must exist; Start only updates the first.
+  // Both coin labels must exist.
   labelTotCoins[1].text=deductedCoins.ToString();
    bool[] isLocked =  PlayerPrefsX.GetBoolArray(GameData.PREFS_CHALLENGES_UNLOCKEDSTATUS);
    isLocked[curEnviId-1]=true;

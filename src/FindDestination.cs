@@ -28,8 +28,7 @@ public class FindDestination : MonoBehaviour {
 	
 	void CheckParkingAccuracyAndDirection(){
 	
-	// The car must stay within 3.5 units for more than 3 seconds in total; time spent away is not
-	// reset.
+	// The car must stay within 3.5 units for more than 3 seconds; leaving resets the time.
 	if(Vector3.Distance(transform.position,desti.transform.position)<3.5f){
 	parkingTime+=Time.deltaTime;
 	if(parkingTime>coolDownTime){
@@ -37,6 +36,9 @@ public class FindDestination : MonoBehaviour {
 	
 	isFound=true;
 	}
+	}
+	else{
+	parkingTime=0;
 	}
 	}
 	

@@ -108,6 +108,7 @@ public class GarageManager : MonoBehaviour {
 		if (garageDone == 0) {//If Garage been opened for first time
 			PanelTruckManager.SetActive(true);
 			LoadVehData ();
+			PlayerPrefs.SetInt (GameData.PREFS_IS_GARAGE_DONE, 1);
 		}
 		LoadLastSelectedVeh ();
 		RefreshEnviStatus ();
@@ -214,9 +215,7 @@ public class GarageManager : MonoBehaviour {
 		}
 
 		//Storing the current colorId for particular hatchback in prefs
-		int[] tempCurColorIds = new int[PlayerVehicles.Length];
-		for(int i = 0;i< PlayerVehicles.Length; i++ )
-			tempCurColorIds[i] = PlayerVehicles[i].GetComponent<MyVehicleProp>().colorId;
+		int[] tempCurColorIds = PlayerPrefsX.GetIntArray (GameData.PREFS_VEH_COLOR);
 		tempCurColorIds[currentVehId-1] = currentColorId;
 		PlayerPrefsX.SetIntArray (GameData.PREFS_VEH_COLOR, tempCurColorIds);
 
@@ -258,9 +257,7 @@ public class GarageManager : MonoBehaviour {
 		}
 
 		//Storing the current colorId for particular hatchback in prefs
-		int[] tempCurColorIds = new int[PlayerVehicles.Length];
-		for(int i = 0;i< PlayerVehicles.Length; i++ )
-			tempCurColorIds[i] = PlayerVehicles[i].GetComponent<MyVehicleProp>().colorId;
+		int[] tempCurColorIds = PlayerPrefsX.GetIntArray (GameData.PREFS_VEH_COLOR);
 		tempCurColorIds[currentVehId-1] = currentColorId;
 		PlayerPrefsX.SetIntArray (GameData.PREFS_VEH_COLOR, tempCurColorIds);
 

@@ -775,9 +775,8 @@ public class InfRacer_GameManager : MonoBehaviour
         PlayerPrefs.SetInt("PREFS_TOT_COINS", totCoins);
 
         // The counter starts at most 90 below the result and moves one step per frame. For 218 it
-        // shows 128 to 218 over 91 frames. If coinsEarned is negative the loop body never runs, so
-        // the label keeps its old text.
-        int baseCoins = 0;
+        // shows 128 to 218 over 91 frames. A negative result is shown as it is.
+        int baseCoins = Mathf.Min(0, coinsEarned);
         if (coinsEarned > 100)
             baseCoins = coinsEarned - 90;
 

@@ -21,7 +21,7 @@ public class InfRcaer_TrafficObs : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 	playerVeh = GameObject.FindGameObjectWithTag("Player");
-		gameManager=GameObject.FindGameObjectWithTag("Logic").GetComponent<InfRacer_GameManager>();
+		gameManager=GameObject.FindGameObjectWithTag("GameM").GetComponent<InfRacer_GameManager>();
 	
 		if(!isStaticObs){
 		speed=Random.Range(10,20);

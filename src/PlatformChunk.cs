@@ -106,8 +106,8 @@ public class PlatformChunk : MonoBehaviour {
 	return;
 	}
             gameManager.ShowTrafficPanel();
-			// Starting the same stored enumerator again after it has finished does not run it
-			// again.
+			// A finished enumerator doesn't run again, so a reused chunk starts a fresh one.
+			couroutine = SignalOnOff();
 			StartCoroutine(couroutine);
 	 
 

@@ -163,6 +163,8 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) => Input.keysDown.Add(key);
 		public static void SetTilt(float x) => Input.acceleration = new Vector3(x, 0, 0);
 		public static GameObject[] Objects => Scene.objects.ToArray();
+		/// <summary>How many errors the scripts have logged, exceptions included.</summary>
+		public static int Errors;
 
 		/// <summary>Erases the whole world, kept objects and prefs too.</summary>
 		public static void Reset()
@@ -175,6 +177,7 @@ namespace UnityEngine
 			PlayerPrefs.DeleteAll();
 			Time.timeScale = 1;
 			Input.acceleration = Vector3.zero;
+			Errors = 0;
 		}
 
 		public static void LoadPrefs(string path)
@@ -249,7 +252,11 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine(message);
-		public static void LogError(object message) => Console.Error.WriteLine(message);
+		public static void LogError(object message)
+		{
+			EngineHost.Errors++;
+			Console.Error.WriteLine(message);
+		}
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 

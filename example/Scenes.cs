@@ -258,7 +258,7 @@ public static class Scenes
 		fuel.AddComponent<FuelBar>().isStaticObs = true;
 		BoxCollider box = fuel.AddComponent<BoxCollider>();
 		box.isTrigger = true;
-		box.size = new Vector3(2, 2, 2);
+		box.size = new Vector3(1.5f, 2, 2);
 		return EngineHost.Asset(fuel);
 	}
 

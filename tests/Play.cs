@@ -47,11 +47,12 @@ public abstract class Play : IDisposable
 	protected static int Coins => PlayerPrefs.GetInt("PREFS_TOT_COINS");
 	protected static GameObject Truck => GameObject.FindGameObjectWithTag("Player");
 
-	/// <summary>Truck 2 from the garage into a race of the mode, the first run's tutorial closed.</summary>
+	/// <summary>Truck 2 from the garage into a race of the mode, the first run's tutorial closed and
+	/// the road's triggers on.</summary>
 	protected static InfRacer_GameManager Race(int mode)
 	{
 		Do("load SceneGarage", "call GarageManager.LoadNextVeh", "call GarageManager.OnGameModeSelected " + mode, "wait 3",
-			"call InfRacer_GameManager.OnCloseControlPanel");
+			"call InfRacer_GameManager.OnCloseControlPanel", "wait 0.5");
 		return Find<InfRacer_GameManager>();
 	}
 

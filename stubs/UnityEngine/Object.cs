@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		public string name;
+		public virtual string name { get; set; }
 		internal bool destroyed;
 
 		public static bool operator ==(Object a, Object b)
@@ -160,6 +160,7 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		public GameObject gameObject { get; internal set; }
+		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public Transform transform => gameObject.transform;
 		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 		public bool CompareTag(string value) => gameObject.CompareTag(value);

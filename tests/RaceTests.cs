@@ -308,6 +308,6 @@ public class RaceTests : Play
 		Do("wait 2");
 		Assert.True(Shown("PanelResult"));
 		Assert.Equal("Hi-Score: 0", Label("labelResHighScore"));
-		Assert.False(new[] { "ONEWAY", "TWOWAY", "TIMER" }.Any(mode => PlayerPrefs.HasKey("PREFS_PLAYER_HISCORE_" + mode)));
+		Assert.DoesNotContain(new[] { "ONEWAY", "TWOWAY", "TIMER" }, mode => PlayerPrefs.HasKey("PREFS_PLAYER_HISCORE_" + mode));
 	}
 }

@@ -108,14 +108,14 @@ namespace UnityEngine
 			if (levelToLoad == null) return;
 			string level = levelToLoad;
 			levelToLoad = null;
-			foreach (GameObject o in objects.ToArray()) if (!o.transform.root.gameObject.keep) Remove(o);
-			Time.timeScale = 1;
-			if (builders.TryGetValue(level, out Action build))
+			if (!builders.TryGetValue(level, out Action build))
 			{
-				build();
-				StartPending();
+				Debug.LogError("Scene '" + level + "' couldn't be loaded");
+				return;
 			}
-			else Debug.LogError("Scene '" + level + "' couldn't be loaded");
+			foreach (GameObject o in objects.ToArray()) if (!o.transform.root.gameObject.keep) Remove(o);
+			build();
+			StartPending();
 		}
 
 		internal static void Remove(Object o)

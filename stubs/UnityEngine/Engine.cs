@@ -46,7 +46,7 @@ namespace UnityEngine
 				.SelectMany(o => o.components.OfType<MonoBehaviour>().ToArray())
 				.Where(b => !b.destroyed && b.enabled && (b.started || !startedOnly));
 
-		internal static void Step(MonoBehaviour owner, MonoBehaviour.Routine r)
+		internal static void Step(MonoBehaviour.Routine r)
 		{
 			try
 			{
@@ -73,7 +73,6 @@ namespace UnityEngine
 		internal static void Frame()
 		{
 			Time.deltaTime = Time.unscaledDeltaTime * Time.timeScale;
-			Time.time += Time.deltaTime;
 			StartPending();
 			if (Time.timeScale > 0)
 			{
@@ -92,7 +91,7 @@ namespace UnityEngine
 					if (r.stopped || b.destroyed) continue;
 					if (r.wait > 0 && (r.wait -= Time.deltaTime) > 0) continue;
 					r.wait = 0;
-					Step(b, r);
+					Step(r);
 				}
 				b.routines.RemoveAll(r => r.stopped);
 			}
@@ -196,7 +195,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float timeScale = 1f;
-		public static float deltaTime, time;
+		public static float deltaTime;
 		public static float unscaledDeltaTime => 0.02f;
 		public static float fixedDeltaTime => 0.02f;
 		public static float smoothDeltaTime => deltaTime;

@@ -62,7 +62,6 @@ namespace UnityEngine
 		public static Quaternion Inverse(Quaternion q) => From(Num.Quaternion.Inverse(q.N));
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => From(Num.Quaternion.Slerp(a.N, b.N, Mathf.Clamp01(t)));
 
-		public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
 		public static Quaternion Euler(float x, float y, float z) =>
 			From(Num.Quaternion.CreateFromYawPitchRoll(y * Mathf.Deg2Rad, x * Mathf.Deg2Rad, z * Mathf.Deg2Rad));
 

@@ -112,9 +112,7 @@ namespace UnityEngine
 		internal bool active = true, keep, isAsset;
 		public string tag = "Untagged";
 		public Transform transform { get; }
-		public GameObject gameObject => this;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
 		internal GameObject(string name, bool inScene)
 		{
@@ -194,7 +192,7 @@ namespace UnityEngine
 		{
 			var r = new Routine { body = routine };
 			routines.Add(r);
-			Scene.Step(this, r);
+			Scene.Step(r);
 			return new Coroutine();
 		}
 
@@ -223,8 +221,6 @@ namespace UnityEngine
 
 		public Transform parent { get => parentT; set => SetParent(value); }
 		public Transform root => parentT == null ? this : parentT.root;
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
 		public void SetParent(Transform newParent, bool worldPositionStays = true)
@@ -252,7 +248,7 @@ namespace UnityEngine
 			set => localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
 		}
 
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+		public Vector3 eulerAngles => rotation.eulerAngles;
 		public Vector3 forward => rotation * Vector3.forward;
 		public Vector3 TransformPoint(Vector3 point) => position + rotation * point;
 

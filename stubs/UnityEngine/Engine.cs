@@ -76,26 +76,26 @@ namespace UnityEngine
 			StartPending();
 			if (Time.timeScale > 0)
 			{
-				foreach (MonoBehaviour b in Live()) if (!b.destroyed) Send(b, "FixedUpdate");
+				foreach (MonoBehaviour b in Live()) Send(b, "FixedUpdate");
 				Physics.Triggers();
 			}
-			foreach (MonoBehaviour b in Live()) if (!b.destroyed) Send(b, "Update");
+			foreach (MonoBehaviour b in Live()) Send(b, "Update");
 			foreach (MonoBehaviour b in objects.ToArray().SelectMany(o => o.components.OfType<MonoBehaviour>().ToArray()))
 			{
 				if (!b.gameObject.activeInHierarchy) b.routines.Clear();
 				foreach (MonoBehaviour.Repeat r in b.gameObject.activeInHierarchy ? b.repeats.ToArray() : new MonoBehaviour.Repeat[0])
-					for (r.left -= Time.deltaTime; r.left <= 0 && !b.destroyed; r.left += r.rate)
+					for (r.left -= Time.deltaTime; r.left <= 0; r.left += r.rate)
 						Send(b, r.method);
 				foreach (MonoBehaviour.Routine r in b.routines.ToArray())
 				{
-					if (r.stopped || b.destroyed) continue;
+					if (r.stopped) continue;
 					if (r.wait > 0 && (r.wait -= Time.deltaTime) > 0) continue;
 					r.wait = 0;
 					Step(r);
 				}
 				b.routines.RemoveAll(r => r.stopped);
 			}
-			foreach (MonoBehaviour b in Live()) if (!b.destroyed) Send(b, "LateUpdate");
+			foreach (MonoBehaviour b in Live()) Send(b, "LateUpdate");
 			EndOfFrame();
 			Input.keysDown.Clear();
 		}
@@ -250,7 +250,6 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object message) => Console.WriteLine(message);
 		public static void LogError(object message)
 		{
 			EngineHost.Errors++;

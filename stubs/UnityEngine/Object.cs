@@ -85,13 +85,13 @@ namespace UnityEngine
 		static void CopyFields(Component from, Component to, Dictionary<object, object> map)
 		{
 			for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
-				if (t != typeof(MonoBehaviour))
+			{
+				if (t == typeof(MonoBehaviour)) continue;
+				bool engineType = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					bool engineType = t.Assembly == typeof(Object).Assembly;
-					if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-					f.SetValue(to, Remap(f.GetValue(from), map));
-				}
+					if (engineType || f.IsPublic || f.GetCustomAttribute<SerializeField>() != null)
+						f.SetValue(to, Remap(f.GetValue(from), map));
+			}
 		}
 
 		static object Remap(object value, Dictionary<object, object> map)

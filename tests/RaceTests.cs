@@ -68,7 +68,7 @@ public class RaceTests : Play
 	}
 
 	[Fact]
-	public void TheRoadStreamsTheChosenStage()
+	public void TheRoadStreamsTheChosenStageAndStaysUnbrokenWhenAChunkIsReused()
 	{
 		PlayerPrefs.SetInt("PREFS_CUR_ENVIID", 2);
 		Race(1);
@@ -76,11 +76,14 @@ public class RaceTests : Play
 		float[] before = Chunks.Select(c => c.transform.position.z).ToArray();
 		Do("press Accel", "wait 2");
 		Assert.All(Chunks.Select((c, i) => before[i] - c.transform.position.z), moved => Assert.True(moved > 10));
-		PlatformChunk last = Chunks[3];
-		last.transform.position = new Vector3(0, 0, -480);
-		Do("wait 0.5");
-		Assert.Equal(4, Chunks.Length);
-		Assert.True(last.transform.position.z > 1400);
+		PlatformChunk first = Chunks.OrderBy(c => c.transform.position.z).First();
+		float shift = -480 - first.transform.position.z;
+		foreach (PlatformChunk chunk in Chunks)
+			chunk.transform.position += new Vector3(0, 0, shift);
+		Do("wait 2");
+		float[] z = Chunks.Select(c => c.transform.position.z).OrderBy(p => p).ToArray();
+		Assert.Equal(z[3], first.transform.position.z);
+		Assert.All(z.Skip(1).Select((p, i) => p - z[i]), gap => Assert.InRange(gap, 480, 492));
 	}
 
 	[Fact]
@@ -247,8 +250,10 @@ public class RaceTests : Play
 		Race(1);
 		Do("press Accel", "wait 5");
 		TrafficAt(Truck.transform.position.x, 2);
+		string counted = Label("labelResCoinsEarned");
 		Do("wait 3");
 		int score = int.Parse(Label("labelResScore")), earned = int.Parse(Label("labelResCoinsEarned"));
+		Assert.True(earned > 0 && earned <= 100 && counted == "0");
 		Assert.True(score > 0 && Shown("highScoreBatch"));
 		Assert.Equal(score, PlayerPrefs.GetInt("PREFS_PLAYER_HISCORE_ONEWAY"));
 		Assert.Equal(5, PlayerPrefs.GetInt("PREFS_PLAYER_HISCORE_TWOWAY"));

@@ -18,6 +18,7 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
 		internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
 		internal static string levelToLoad;
+		internal static int frame;
 
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -48,6 +49,7 @@ namespace UnityEngine
 
 		internal static void Step(MonoBehaviour.Routine r)
 		{
+			r.frame = frame;
 			try
 			{
 				if (!r.body.MoveNext()) r.stopped = true;
@@ -72,6 +74,7 @@ namespace UnityEngine
 
 		internal static void Frame()
 		{
+			frame++;
 			Time.deltaTime = Time.unscaledDeltaTime * Time.timeScale;
 			StartPending();
 			if (Time.timeScale > 0)
@@ -88,7 +91,7 @@ namespace UnityEngine
 						Send(b, r.method);
 				foreach (MonoBehaviour.Routine r in b.routines.ToArray())
 				{
-					if (r.stopped) continue;
+					if (r.stopped || r.frame == frame) continue;
 					if (r.wait > 0 && (r.wait -= Time.deltaTime) > 0) continue;
 					r.wait = 0;
 					Step(r);
@@ -208,7 +211,7 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
 	}
 
-	public enum KeyCode { None, Backspace, Return, Escape, Space, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
+	public enum KeyCode { Escape, C }
 
 	public static class SleepTimeout
 	{
@@ -258,15 +261,12 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class SerializeField : Attribute { }
 	public sealed class HideInInspector : Attribute { }
 	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 }

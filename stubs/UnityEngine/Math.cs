@@ -9,7 +9,6 @@ namespace UnityEngine
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-		public override string ToString() => $"({x:F1}, {y:F1})";
 	}
 
 	public struct Vector3
@@ -28,7 +27,6 @@ namespace UnityEngine
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
 		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-		public static Vector3 operator *(float d, Vector3 a) => a * d;
 		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
@@ -43,7 +41,6 @@ namespace UnityEngine
 
 		internal Num.Vector3 N => new Num.Vector3(x, y, z);
 		internal static Vector3 From(Num.Vector3 v) => new Vector3(v.X, v.Y, v.Z);
-		public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
 	}
 
 	/// <summary>Euler angles follow Unity's order: z, then x, then y.</summary>

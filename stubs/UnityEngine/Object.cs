@@ -79,7 +79,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// A script's serialized fields are copied, the engine's own types copy all their state, and
+		/// A script's public fields are copied, the engine's own types copy all their state, and
 		/// a reference into the original hierarchy is pointed at the clone.
 		/// </summary>
 		static void CopyFields(Component from, Component to, Dictionary<object, object> map)
@@ -89,7 +89,7 @@ namespace UnityEngine
 				if (t == typeof(MonoBehaviour)) continue;
 				bool engineType = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (engineType || f.IsPublic || f.GetCustomAttribute<SerializeField>() != null)
+					if (engineType || f.IsPublic)
 						f.SetValue(to, Remap(f.GetValue(from), map));
 			}
 		}
@@ -152,7 +152,7 @@ namespace UnityEngine
 
 		public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
 		public static GameObject[] FindGameObjectsWithTag(string tag) =>
-			Scene.objects.Where(o => o.tag == tag && o.activeInHierarchy).ToArray();
+			Scene.objects.Where(o => o.tag == tag && o.activeInHierarchy).Reverse().ToArray();
 	}
 
 	public class Component : Object
@@ -184,16 +184,15 @@ namespace UnityEngine
 		internal readonly List<Routine> routines = new List<Routine>();
 		internal readonly List<Repeat> repeats = new List<Repeat>();
 
-		internal class Routine { public IEnumerator body; public float wait; public bool stopped; }
+		internal class Routine { public IEnumerator body; public float wait; public bool stopped; public int frame; }
 		internal class Repeat { public string method; public float left, rate; }
 
 		/// <summary>Runs the routine up to its first yield at once, as Unity does.</summary>
-		public Coroutine StartCoroutine(IEnumerator routine)
+		public void StartCoroutine(IEnumerator routine)
 		{
 			var r = new Routine { body = routine };
 			routines.Add(r);
 			Scene.Step(r);
-			return new Coroutine();
 		}
 
 		public void StopCoroutine(IEnumerator routine)
@@ -209,8 +208,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate) =>
 			repeats.Add(new Repeat { method = methodName, left = time, rate = repeatRate });
 	}
-
-	public sealed class Coroutine { }
 
 	public class Transform : Component, IEnumerable
 	{

@@ -13,13 +13,12 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center = Vector3.zero;
 		public Vector3 size = new Vector3(1, 1, 1);
 		internal override (Vector3 min, Vector3 max) Bounds
 		{
 			get
 			{
-				Vector3 c = transform.TransformPoint(center);
+				Vector3 c = transform.position;
 				return (c - size / 2, c + size / 2);
 			}
 		}
@@ -34,7 +33,6 @@ namespace UnityEngine
 	{
 		public Transform transform;
 		public Vector3 point;
-		public float distance;
 	}
 
 	public static class Physics
@@ -105,7 +103,7 @@ namespace UnityEngine
 				{
 					best = near;
 					found = true;
-					hitInfo = new RaycastHit { transform = c.transform, point = origin + d * near, distance = near };
+					hitInfo = new RaycastHit { transform = c.transform, point = origin + d * near };
 				}
 			}
 			return found;

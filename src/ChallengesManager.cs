@@ -16,6 +16,9 @@ public Text labelUnlockAmt;
 	int coins=PlayerPrefs.GetInt("PREFS_TOT_COINS",0);
 	labelTotCoins[0].text=coins.ToString();
 	labelTotCoins[1].text=coins.ToString();
+	if(!PlayerPrefs.HasKey(GameData.PREFS_CHALLENGES_UNLOCKEDSTATUS)){
+	PlayerPrefsX.SetBoolArray(GameData.PREFS_CHALLENGES_UNLOCKEDSTATUS,new bool[GameData.CHALLENGES_PRICE.Length]);
+	}
 	RefreshEnviStatus();
 	}
 

@@ -237,6 +237,7 @@ public class GarageManager : MonoBehaviour {
 		}
 		
 		//Storing the current colorId for particular hatchback in prefs
+		currentColorId = colorId;
 		int[] tempCurColorIds = PlayerPrefsX.GetIntArray (GameData.PREFS_VEH_COLOR);
 		tempCurColorIds[currentVehId-1] = colorId;
 		PlayerPrefsX.SetIntArray (GameData.PREFS_VEH_COLOR, tempCurColorIds);
@@ -569,6 +570,7 @@ public class GarageManager : MonoBehaviour {
 		{
 			tempChallenges[i] = false;
 		}
+		if(!PlayerPrefs.HasKey(GameData.PREFS_CHALLENGES_UNLOCKEDSTATUS))
 		PlayerPrefsX.SetBoolArray(GameData.PREFS_CHALLENGES_UNLOCKEDSTATUS, tempChallenges);
 
 		// The base stats for speed, power, braking, handling and mileage come from each prefab's

@@ -105,6 +105,12 @@ public class PlatformChunk : MonoBehaviour {
 	if(!isSignal){
 	return;
 	}
+			if(isSignalRed){
+			gameManager.ShowTrafficRed();
+			}
+			else{
+			gameManager.ShowTrafficGreen();
+			}
             gameManager.ShowTrafficPanel();
 			// A finished enumerator doesn't run again, so a reused chunk starts a fresh one.
 			couroutine = SignalOnOff();

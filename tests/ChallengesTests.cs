@@ -46,3 +46,18 @@ public class ChallengesTests : Play
 		Assert.NotNull(Find<GameSimulationManager>());
 	}
 }
+
+public class FirstChallengesVisitTests : Play
+{
+	[Fact]
+	public void ChallengesOpenedBeforeTheGarageAreLockedAndTheGarageKeepsAnUnlock()
+	{
+		PlayerPrefs.SetInt("PREFS_TOT_COINS", 3000);
+		Do("load SceneChallenges", "call ChallengesManager.LoadChallenge 1");
+		Assert.True(Shown("ChallengeLock1") && Shown("PanelUnlockPopup"));
+		Do("call ChallengesManager.OnUnlockYesClicked", "load SceneGarage", "load SceneChallenges");
+		Assert.False(Shown("ChallengeLock1"));
+		Assert.Equal("1,0,0,0,0,0,0,0,0,0", PlayerPrefs.GetString(GameData.PREFS_CHALLENGES_UNLOCKEDSTATUS));
+		Assert.Equal(500, Coins);
+	}
+}

@@ -75,6 +75,14 @@ public class GarageTests : Play
 	}
 
 	[Fact]
+	public void TheNextColourStepsOnFromTheChosenOne()
+	{
+		Do("load SceneGarage", "call GarageManager.LoadNextVeh", "call GarageManager.ApplyNextColor",
+			"call GarageManager.ApplySelectedColor 2", "call GarageManager.ApplyNextColor");
+		Assert.Equal(3, PlayerPrefsX.GetIntArray(GameData.PREFS_VEH_COLOR)[1]);
+	}
+
+	[Fact]
 	public void ATruckIsUnlockedWithCoinsAndABs4TruckShowsItsInfoPages()
 	{
 		Do("load SceneGarage", "call GarageManager.LoadPrevVeh", "call GarageManager.UpdateCoins 5000", "call GarageManager.ShowUnlockVehiclePopup");

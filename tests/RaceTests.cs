@@ -213,6 +213,18 @@ public class RaceTests : Play
 	}
 
 	[Fact]
+	public void EnteringASectionShowsItsOwnLight()
+	{
+		InfRacer_GameManager game = Race(1);
+		foreach (PlatformChunk chunk in Chunks)
+		{
+			Meet(chunk, 150);
+			Assert.Equal(Red(chunk), Shown("UISignalRed"));
+			Assert.Same(Red(chunk) ? game.spriteStop : game.spriteGo, game.PopupInfoPanel.sprite);
+		}
+	}
+
+	[Fact]
 	public void LeavingOnRedCountsAViolationAndTheResultShowsTheNegativeCoins()
 	{
 		Race(1);

@@ -87,7 +87,10 @@ public static class Program
 		return "error: nothing in the scene answers " + target + "\n";
 	}
 
-	/// <summary>The screen: each active panel, each active Text with its text, each Slider's value.</summary>
+	/// <summary>
+	/// The screen: each active panel, each active Text with its text, each Slider's value, each
+	/// Animator's state and each Image's sprite.
+	/// </summary>
 	static string Show()
 	{
 		var screen = new StringBuilder();
@@ -102,6 +105,8 @@ public static class Program
 		if (o.name.StartsWith("Panel")) screen.AppendLine(indent + "[" + o.name + "]");
 		if (o.GetComponent<Text>() is Text text) screen.AppendLine(indent + o.name + ": " + text.text.Replace("\n", ""));
 		if (o.GetComponent<Slider>() is Slider slider) screen.AppendLine(indent + o.name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
+		if (o.GetComponent<Animator>() is Animator animator && animator.state != null) screen.AppendLine(indent + o.name + ": " + animator.state);
+		if (o.GetComponent<Image>() is Image image && image.sprite != null) screen.AppendLine(indent + o.name + ": " + image.sprite.name);
 		foreach (Transform child in t) Show(child, o.name.StartsWith("Panel") ? indent + "  " : indent, screen);
 	}
 }

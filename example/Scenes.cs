@@ -19,9 +19,9 @@ public static class Scenes
 		EngineHost.RegisterScene(GameData.SCENE_HIGHWAY1, Race);
 		EngineHost.RegisterScene(GameData.SCENE_HIGHWAY2, Race);
 		EngineHost.RegisterScene("SceneLoadingChallenge", Delivery);
-		Truck(1, "Road King", 20000, false, false, true, 1, 6, 5, 5, 6, 3);
-		Truck(2, "Long Hauler", 0, true, false, true, 2, 5, 6, 4, 5, 4);
-		Truck(3, "Tanker", 12000, false, true, false, 1, 8, 7, 6, 4, 2);
+		Truck(1, "Red Hauler", 20000, false, false, true, 1, 6, 5, 5, 6, 3);
+		Truck(2, "Blue Hauler", 0, true, false, true, 2, 5, 6, 4, 5, 4);
+		Truck(3, "Green Tanker", 12000, false, true, false, 1, 8, 7, 6, 4, 2);
 	}
 
 	static GameObject Obj(string name, GameObject parent = null, bool active = true, string tag = null)
@@ -106,8 +106,8 @@ public static class Scenes
 
 	static void Home()
 	{
-		Add<AudioSource>("SFXManager", tag: "sfx").gameObject.AddComponent<SFXManager>();
-		Add<AudioSource>("BGMManager", tag: "bgm").gameObject.AddComponent<BGMManager>();
+		Fill(Add<AudioSource>("SFXManager", tag: "sfx").gameObject.AddComponent<SFXManager>(), null, name => null);
+		Fill(Add<AudioSource>("BGMManager", tag: "bgm").gameObject.AddComponent<BGMManager>(), null, name => null);
 		Add<MyPluginManager>("MyPluginManager", tag: "plug");
 		GameObject canvas = Obj("Canvas");
 		RateMeManager rate = Add<RateMeManager>("RateMeManager");
@@ -132,7 +132,7 @@ public static class Scenes
 		garage.PanelUnlockPopup = Obj("PanelUnlockPopup", canvas, false);
 		garage.PanelBS4Info = Obj("PanelBS4Info", canvas, false);
 		garage.BS4InfoSeq = Many(2, i => Obj("BS4InfoPage" + (i + 1), garage.PanelBS4Info));
-		garage.EnviLocks = Many(GameData.ENVI_PRICE.Length, i => Obj("EnviLock" + (i + 1), garage.PanelEnviSel));
+		garage.EnviLocks = Many(GameData.ENVI_PRICE.Length, i => Obj("EnviLock" + (i + 1), garage.PanelEnviSel, i > 0));
 		garage.enviPrice = Many(GameData.ENVI_PRICE.Length, i => Add<Text>("enviPrice" + (i + 1), garage.EnviLocks[i]));
 		garage.UpgradeItemsLockImgs = Many(6, i => Caption("UpgradeItemLock" + (i + 1), garage.PanelTruckManager, "locked"));
 		garage.UpgradeItemSelectedImgs = Many(6, i => Caption("UpgradeItemSelected" + (i + 1), garage.PanelTruckManager, "owned"));
@@ -192,7 +192,9 @@ public static class Scenes
 			name.StartsWith("labelRes") || name == "highScoreBatch" ? game.PanelResult :
 			name.StartsWith("UISignal") && name != "UISignal" ? game.UISignal :
 			name.StartsWith("Panel") || name == "HideObjs" ? null : game.PanelGame,
-			"PanelIntro", "PanelSCR", "PopupInfoPanel", "fuelCritical", "debugText", "labelTemp", "UISignalRed");
+			"PanelIntro", "PanelSCR", "PopupInfoPanel", "fuelCritical", "debugText", "labelTemp", "UISignalRed", "highScoreBatch");
+		foreach (var (lamp, caption) in new[] { (game.fuelCritical, "low fuel"), (game.highScoreBatch, "new high score"), (game.UISignalRed, "red"), (game.UISignalGreen, "green") })
+			lamp.AddComponent<Text>().text = caption;
 		foreach (GameObject animated in new[] { game.HiSpeedTimerPanel, game.OppLaneTimerPanel, game.UISignal, game.PopupInfoPanel.gameObject })
 			animated.AddComponent<Animator>();
 		game.TextCloseCalls.gameObject.AddComponent<RectTransform>();

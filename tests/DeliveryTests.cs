@@ -9,7 +9,7 @@ public class DeliveryTests : Play
 		PlayerPrefs.SetInt("PREFS_SEL_CHALLENGE", 2);
 		Do("load SceneGarage", "call GarageManager.LoadNextVeh", "call GarageManager.SelectCurrentVehicle", "load SceneLoadingChallenge",
 			"move Player 30 0 100", "wait 0.1");
-		Assert.Equal("Long Hauler", Truck.GetComponent<MyVehicleProp>().vehName);
+		Assert.Equal("Blue Hauler", Truck.GetComponent<MyVehicleProp>().vehName);
 		Vector3 arrow = Named("ArrowPointer").transform.forward;
 		Assert.Equal(-1f, arrow.x, 3);
 		Assert.Equal(0f, arrow.z, 3);

@@ -30,14 +30,14 @@ public class GarageTests : Play
 		PlayerPrefs.SetInt("PREFS_TOT_COINS", 900);
 		Do("load SceneGarage", "call GarageManager.LoadPrevVeh", "call GarageManager.SelectCurrentVehicle", "load SceneHome", "load SceneGarage",
 			"call PanelTruckManager.SetActive true");
-		Assert.Equal("Tanker", Label("vehName"));
+		Assert.Equal("Green Tanker", Label("vehName"));
 		Assert.Equal("12000", Label("vehPrice"));
 		Assert.Equal(new[] { 0.8f, 0.7f, 0.6f, 0.4f, 0.2f }, new[] { "pbSpeed", "pbPower", "pbBraking", "pbHandling", "pbMileage" }.Select(Bar));
 		Assert.True(Shown("VehUnlockButton") && !Shown("NextButton") && Shown("SCRButton") && Shown("UpgradeItemLock1"));
 		Assert.Equal(new[] { "900", "900", "120", "0", "75", "Rosa" },
 			new[] { "labelTotCoins0", "labelTotCoins1", "labelHiScoreOneWay", "labelHiScoreTwoWay", "labelHiScoreTimer", "labelPlayerName" }.Select(Label));
 		Do("call GarageManager.LoadNextVeh", "call GarageManager.LoadNextVeh");
-		Assert.Equal("Long Hauler", Label("vehName"));
+		Assert.Equal("Blue Hauler", Label("vehName"));
 		Assert.True(Shown("NextButton") && !Shown("VehUnlockButton") && !Shown("SCRButton"));
 		MyVehicleProp prop = Truck.GetComponent<MyVehicleProp>();
 		Assert.Same(prop.vehTextures[1], prop.vehMaterial.mainTexture);
@@ -47,15 +47,15 @@ public class GarageTests : Play
 	public void NextAndPreviousTruckWrapAroundAlsoFromTheButtons()
 	{
 		Do("load SceneGarage", "call GarageManager.LoadPrevVeh");
-		Assert.Equal("Tanker", Label("vehName"));
+		Assert.Equal("Green Tanker", Label("vehName"));
 		Do("call GarageManager.LoadNextVeh");
-		Assert.Equal("Road King", Label("vehName"));
+		Assert.Equal("Red Hauler", Label("vehName"));
 		Assert.Single(GameObject.FindGameObjectsWithTag("Player"));
 		Do("call NextVehicleButton.OnClick");
-		Assert.Equal("Long Hauler", Label("vehName"));
+		Assert.Equal("Blue Hauler", Label("vehName"));
 		Assert.True(Find<SFXManager>().GetComponent<AudioSource>().isPlaying);
 		Do("call PrevVehicleButton.OnClick");
-		Assert.Equal("Road King", Label("vehName"));
+		Assert.Equal("Red Hauler", Label("vehName"));
 	}
 
 	[Fact]
@@ -134,7 +134,7 @@ public class GarageTests : Play
 	public void AStageIsPickedOrUnlockedWithCoins()
 	{
 		Do("load SceneGarage", "call GarageManager.OnGarageNextClicked", "call GarageManager.OnEnviSelected 2");
-		Assert.True(Shown("PanelNotEnoughPopup") && Shown("EnviLock2"));
+		Assert.True(Shown("PanelNotEnoughPopup") && Shown("EnviLock2") && !Shown("EnviLock1"));
 		Assert.Equal("10000", Label("enviPrice2"));
 		Do("call GarageManager.CloseNotEnoughPopup", "call GarageManager.UpdateCoins 12000", "call GarageManager.OnEnviSelected 2",
 			"call GarageManager.OnUnlockYesClicked");
@@ -182,10 +182,10 @@ public class GarageTests : Play
 		Assert.True(Shown("PanelSpeed") && !Shown("PanelABS") && !Shown("PanelHandling"));
 		Do("call GarageManager.OpenSCRBenefitsPanel");
 		Assert.True(Shown("PanelSCRBenefits"));
-		Do("call GarageManager.CloseSCRBenefitsPanel", "call GarageManager.UpdatePlayerName Max Power", "call GarageManager.UpdateCoins 250");
+		Do("call GarageManager.CloseSCRBenefitsPanel", "call GarageManager.UpdatePlayerName Ada Driver", "call GarageManager.UpdateCoins 250");
 		Assert.False(Shown("PanelSCRBenefits"));
-		Assert.Equal("Max Power", PlayerPrefs.GetString("PREFS_PLAYER_NAME"));
-		Assert.Equal(new[] { "Max Power", "250", "250" }, new[] { "labelPlayerName", "labelTotCoins0", "labelTotCoins1" }.Select(Label));
+		Assert.Equal("Ada Driver", PlayerPrefs.GetString("PREFS_PLAYER_NAME"));
+		Assert.Equal(new[] { "Ada Driver", "250", "250" }, new[] { "labelPlayerName", "labelTotCoins0", "labelTotCoins1" }.Select(Label));
 		Do("call GarageManager.LoadHome");
 		Assert.NotNull(Find<RateMeManager>());
 	}

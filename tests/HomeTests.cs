@@ -25,10 +25,10 @@ public class HomeTests : Play
 		Do("load SceneGarage");
 		Assert.Same(sfx, SFXManager.instance);
 		Assert.True(music.isPlaying && music.loop);
-		Assert.Same(Find<BGMManager>().gameIntroClip, music.clip);
+		Assert.Equal("gameIntroClip", music.clip.name);
 		PlayerPrefs.SetFloat("PREFS_BGM_VOL", 0.8f);
 		Race(1);
-		Assert.Same(Find<BGMManager>().infRaceClip, music.clip);
+		Assert.Equal("infRaceClip", music.clip.name);
 		Assert.Equal(0.4f, music.volume, 3);
 		Do("key Escape");
 		Assert.Equal(0f, music.volume);

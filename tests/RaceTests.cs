@@ -323,7 +323,7 @@ public class RaceTests : Play
 		Do("press Accel", "wait 3");
 		TrafficAt(Truck.transform.position.x, 2);
 		Do("wait 2");
-		Assert.True(Shown("PanelResult"));
+		Assert.True(Shown("PanelResult") && !Shown("highScoreBatch"));
 		Assert.Equal("Hi-Score: 0", Label("labelResHighScore"));
 		Assert.DoesNotContain(new[] { "ONEWAY", "TWOWAY", "TIMER" }, mode => PlayerPrefs.HasKey("PREFS_PLAYER_HISCORE_" + mode));
 	}

@@ -543,7 +543,7 @@ public class GarageManager : MonoBehaviour {
 		PlayerVehicles = Resources.LoadAll<GameObject>("MyTrucks");
 		
 		bool[] temp = new bool[PlayerVehicles.Length];
-		temp[0] = false;
+		temp[0] = true;
 		for(int i=1;i<PlayerVehicles.Length;i++)
 		{
 			if( (PlayerVehicles[i].GetComponent(typeof(MyVehicleProp)) as MyVehicleProp).isUnlocked){

@@ -8,14 +8,14 @@ public class GarageTests : Play
 	public void FirstVisitSeedsTheTrucksAndLaterVisitsKeepWhatWasBought()
 	{
 		Do("load SceneGarage");
-		Assert.Equal(new[] { false, true, false }, PlayerPrefsX.GetBoolArray(GameData.PREFS_VEH_UNLOCKEDSTATUS));
+		Assert.Equal(new[] { true, true, false }, PlayerPrefsX.GetBoolArray(GameData.PREFS_VEH_UNLOCKEDSTATUS));
+		Assert.True(Shown("NextButton") && !Shown("VehUnlockButton"));
 		Assert.Equal(new[] { 6f, 5, 8 }, PlayerPrefsX.GetFloatArray(GameData.PREFS_VEH_SPEED));
 		Assert.Equal(new[] { 1, 2, 1 }, PlayerPrefsX.GetIntArray(GameData.PREFS_VEH_COLOR));
-		Do("call GarageManager.UpdateCoins 30000", "call GarageManager.ShowUnlockVehiclePopup", "call GarageManager.OnUnlockYesClicked",
-			"call GarageManager.ShowUnlockUpgradableItemPopup 1", "call GarageManager.OnUnlockYesClicked", "call GarageManager.ApplyNextColor");
+		Do("call GarageManager.UpdateCoins 30000", "call GarageManager.ShowUnlockUpgradableItemPopup 1", "call GarageManager.OnUnlockYesClicked",
+			"call GarageManager.ApplyNextColor");
 		Race(1);
 		Do("call InfRacer_GameManager.OnMenuButtonClicked");
-		Assert.Equal(new[] { true, true, false }, PlayerPrefsX.GetBoolArray(GameData.PREFS_VEH_UNLOCKEDSTATUS));
 		Assert.True(PlayerPrefsX.GetBoolArray(GameData.PREFS_RACINGECU_STATUS)[0]);
 		Assert.Equal(6.6f, PlayerPrefsX.GetFloatArray(GameData.PREFS_VEH_SPEED)[0], 3);
 		Assert.Equal(2, PlayerPrefsX.GetIntArray(GameData.PREFS_VEH_COLOR)[0]);
@@ -119,7 +119,7 @@ public class GarageTests : Play
 	[Fact]
 	public void AnUpgradeIsRefusedForALockedTruckAnOwnedItemOrTooFewCoins()
 	{
-		Do("load SceneGarage", "call GarageManager.UpdateCoins 6000", "call GarageManager.ShowUnlockUpgradableItemPopup 1");
+		Do("load SceneGarage", "call GarageManager.LoadPrevVeh", "call GarageManager.UpdateCoins 6000", "call GarageManager.ShowUnlockUpgradableItemPopup 1");
 		Assert.False(Shown("PanelUnlockPopup") || Shown("PanelNotEnoughPopup"));
 		Do("call GarageManager.LoadNextVeh", "call GarageManager.ShowUnlockUpgradableItemPopup 1", "call GarageManager.OnUnlockYesClicked",
 			"call GarageManager.ShowUnlockUpgradableItemPopup 1");

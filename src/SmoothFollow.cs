@@ -9,6 +9,7 @@ using UnityEngine;
 // Then we smooth it using the Lerp function.
 // Then we apply the smoothed values to the transform's position.
 
+[AddComponentMenu("Camera-Control/Smooth Follow")]
 public class SmoothFollow : MonoBehaviour
 {
 
@@ -22,8 +23,6 @@ public float height=5.0f;
 // How much we damp the height and the rotation
 public float heightDamping=2.0f;
 public float rotationDamping=3.0f;
-
-[AddComponentMenu("Camera-Control/Smooth Follow")]
 
 public void SetDist(){
 distance=1;

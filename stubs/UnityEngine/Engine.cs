@@ -268,5 +268,6 @@ namespace UnityEngine
 	}
 
 	public sealed class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 }

@@ -113,6 +113,7 @@ public static PlatformManager instance;
 	// A zone change replaces the chunk with one from the new zone; otherwise the same chunk is
 	// reused after resetting its signal.
 	if(zoneId!=prevZoneId){
+	temp.gameObject.SetActive(false);
 	Destroy(temp.gameObject);
 	
 		Instantiate(platform[zoneId],new Vector3(0,0,(minNoOfPlatform-1)*PlatformChunk.chunkLength),Quaternion.identity);
@@ -126,6 +127,7 @@ else{
 if(zoneId>=platform.Length){
 zoneId=0;
 }
+	temp.gameObject.SetActive(false);
 	Destroy(temp.gameObject);
 	
 		Instantiate(platform[zoneId],new Vector3(0,0,(minNoOfPlatform-1)*PlatformChunk.chunkLength),Quaternion.identity);

@@ -1103,7 +1103,7 @@ public class InfRacer_GameManager : MonoBehaviour
             if (TopCam.activeSelf)
                 viewportPos = TopCam.GetComponent<Camera>().WorldToViewportPoint(ccPos);
             else if (DriverCam.activeSelf)
-                viewportPos = RearCam.GetComponent<Camera>().WorldToViewportPoint(ccPos);
+                viewportPos = DriverCam.GetComponent<Camera>().WorldToViewportPoint(ccPos);
             else
                 viewportPos = RearCam.GetComponent<Camera>().WorldToViewportPoint(ccPos);
 

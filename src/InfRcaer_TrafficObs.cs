@@ -46,7 +46,7 @@ public class InfRcaer_TrafficObs : MonoBehaviour {
 	isDamaged=true;
 	StartCoroutine(DestroyObjs());
 	}
-	else{
+	else if(!isDamaged){
     transform.Translate(-Vector3.forward * speed * Time.deltaTime);
 	}
 	}

@@ -12,6 +12,8 @@ public class BGMManager : MonoBehaviour {
 	void Awake(){
 		if(instance == null){
 			instance = this;
+		}else{
+			Destroy(gameObject);
 		}
 		
 		DontDestroyOnLoad(this);

@@ -7,11 +7,13 @@ public class MyPluginManager : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Only the first instance is stored in instance, and every instance survives scene loads.
+	/// Only the first instance is kept and survives scene loads; a later one is destroyed.
 	/// </summary>
 	void Awake(){
 		if(instance == null){
 			instance = this;
+		}else{
+			Destroy(gameObject);
 		}
 		
 		DontDestroyOnLoad(this);

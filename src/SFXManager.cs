@@ -12,6 +12,8 @@ public class SFXManager : MonoBehaviour {
 	void Awake(){
 		if(instance == null){
 			instance = this;
+		}else{
+			Destroy(gameObject);
 		}
 		
 		DontDestroyOnLoad(this);

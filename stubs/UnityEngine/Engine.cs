@@ -64,7 +64,7 @@ namespace UnityEngine
 
 		static void StartPending()
 		{
-			for (MonoBehaviour[] starting; (starting = Live(false).Where(b => !b.started).ToArray()).Length > 0;)
+			for (MonoBehaviour[] starting; (starting = Live(false).Where(b => !b.started && !toDestroy.Contains(b.gameObject)).ToArray()).Length > 0;)
 				foreach (MonoBehaviour b in starting)
 				{
 					b.started = true;

@@ -129,7 +129,7 @@ public class GarageManager : MonoBehaviour {
 	/// </summary>
 	public void LoadLastSelectedVeh()
 	{
-		GameObject tempVeh = GameObject.FindGameObjectWithTag ("Player") as GameObject;
+		GameObject tempVeh = GameObject.FindGameObjectWithTag ("Player");
 		if (tempVeh != null) {
 			Destroy (tempVeh);
 		}
@@ -366,7 +366,6 @@ public class GarageManager : MonoBehaviour {
 	{
 
 		int currentCoins = PlayerPrefs.GetInt ("PREFS_TOT_COINS", 0);
-		GameObject tempCurVeh = (GameObject.FindGameObjectWithTag ("Player") as GameObject);
 
 		
 		int curItemPrice = MyUpgradableItems.itemPrices[curItemCode - 1];
@@ -497,9 +496,9 @@ public class GarageManager : MonoBehaviour {
 	{
 		
 		int currentCoins = PlayerPrefs.GetInt ("PREFS_TOT_COINS", 0);
-		GameObject tempCurVeh = (GameObject.FindGameObjectWithTag ("Player") as GameObject);
+		GameObject tempCurVeh = GameObject.FindGameObjectWithTag ("Player");
 		
-		int curVehPrice = (tempCurVeh.GetComponent<MyVehicleProp> () as MyVehicleProp).price;
+		int curVehPrice = tempCurVeh.GetComponent<MyVehicleProp> ().price;
 		
 		
 		if(curVehPrice <= currentCoins)
@@ -512,7 +511,7 @@ public class GarageManager : MonoBehaviour {
 			
 			
 			//Changing the  Unlock status of Current Vehicle
-			(playerVeh.GetComponent<MyVehicleProp>() as MyVehicleProp).isUnlocked = true;
+			playerVeh.GetComponent<MyVehicleProp>().isUnlocked = true;
 			
 			VehUnlockButton.SetActive(false);
 			NextButton.SetActive(true);
@@ -801,7 +800,7 @@ public class GarageManager : MonoBehaviour {
 		labelHiScoreTwoWay.text = highTwoWay.ToString ();
 
 		int highTime = PlayerPrefs.GetInt ("PREFS_PLAYER_HISCORE_TIMER", 0);
-		labelHiScoreTimer.text = highTime.ToString ();;
+		labelHiScoreTimer.text = highTime.ToString ();
 	}
 
 	/// <summary>
@@ -877,8 +876,8 @@ public class GarageManager : MonoBehaviour {
 	{
 		
 		int currentCoins = PlayerPrefs.GetInt ("PREFS_TOT_COINS", 0);
-		GameObject tempCurVeh = (GameObject.FindGameObjectWithTag ("Player") as GameObject);
-		int curVehPrice = (tempCurVeh.GetComponent<MyVehicleProp> () as MyVehicleProp).price;
+		GameObject tempCurVeh = GameObject.FindGameObjectWithTag ("Player");
+		int curVehPrice = tempCurVeh.GetComponent<MyVehicleProp> ().price;
 		
 		
 		if(curVehPrice <= currentCoins)

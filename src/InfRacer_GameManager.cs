@@ -205,9 +205,9 @@ public class InfRacer_GameManager : MonoBehaviour
         // Each stat adds a tenth of its base bonus per point. A speed stat of 5 gives 80 + 0.5 *
         // 20 = 90. A power stat of 5 gives 0.1 + 0.5 * 0.05 = 0.125. A brake stat of 5 gives 1.8 +
         // 0.5 * 0.2 = 1.9.
-        speed += ((float)myVehSpeed / 10) * baseAdditionalSpeed;
-        power += ((float)myVehPower / 10) * baseAdditionalPower;
-        brakePower += ((float)myVehBraking / 10) * baseBrakePower;
+        speed += (myVehSpeed / 10) * baseAdditionalSpeed;
+        power += (myVehPower / 10) * baseAdditionalPower;
+        brakePower += (myVehBraking / 10) * baseBrakePower;
 
         myVolSFX = PlayerPrefs.GetFloat("PREFS_SFX_VOL", 1.0f);
         myVolBGM = PlayerPrefs.GetFloat("PREFS_BGM_VOL", 1.0f);
@@ -658,7 +658,7 @@ public class InfRacer_GameManager : MonoBehaviour
             }
             speed = 20.0f;
 
-            int finalScore = (int)Mathf.RoundToInt(scorePts);
+            int finalScore = Mathf.RoundToInt(scorePts);
             int globalHiScore = 0;
 			// High scores are kept only for OneWay, TwoWay and TimerMode, each under its own key.
 			// FreeRide saves none and leaves the badge and the offence labels as they were. The

@@ -18,8 +18,7 @@ public class InfRacer_GameManager : MonoBehaviour
 	};
 
     /// <summary>
-    /// The order matters. Code compares (int)gameModes with 0 for OneWay, and Start maps stored ids
-    /// 1 to 4 to these members in this order.
+    /// The order matters. Start maps stored ids 1 to 4 to these members in this order.
     /// </summary>
     public enum InfiniteRacer_GameModes
     {
@@ -216,22 +215,22 @@ public class InfRacer_GameManager : MonoBehaviour
        
         // An id outside 1 to 4 keeps the gameModes set in the inspector and leaves these panels as
         // they are.
-        if (curGameModeId == 1)
+        if (curGameModeId == GameData.LEVEL_ONEWAY)
         {
             gameModes = InfiniteRacer_GameModes.OneWay;
             GameTimerPanel.SetActive(false);
         }
-        else if (curGameModeId == 2)
+        else if (curGameModeId == GameData.LEVEL_TWOWAY)
         {
             gameModes = InfiniteRacer_GameModes.TwoWay;
             GameTimerPanel.SetActive(false);
         }
-        else if (curGameModeId == 3)
+        else if (curGameModeId == GameData.LEVEL_TIMETRAIL)
         {
             gameModes = InfiniteRacer_GameModes.TimerMode;
             GameTimerPanel.SetActive(true);
         }
-        else if (curGameModeId == 4)
+        else if (curGameModeId == GameData.LEVEL_FREERIDE)
         {
             gameModes = InfiniteRacer_GameModes.FreeRide;
             GameTimerPanel.SetActive(false);
@@ -661,9 +660,8 @@ public class InfRacer_GameManager : MonoBehaviour
             int finalScore = Mathf.RoundToInt(scorePts);
             int globalHiScore = 0;
 			// High scores are kept only for OneWay, TwoWay and TimerMode, each under its own key.
-			// FreeRide saves none and leaves the badge and the offence labels as they were. The
-			// comparison with 0 relies on OneWay being the first enum member.
-			if((int)gameModes == 0)
+			// FreeRide saves none and leaves the badge and the offence labels as they were.
+			if(gameModes == InfiniteRacer_GameModes.OneWay)
 			{
 				globalHiScore = PlayerPrefs.GetInt("PREFS_PLAYER_HISCORE_ONEWAY", 0);
 				
@@ -724,7 +722,7 @@ public class InfRacer_GameManager : MonoBehaviour
             labelResDist.text = dist.ToString("0.00 KM");
             labelResDistPts.text = Mathf.RoundToInt(dist * PtsDistBonus).ToString();
 
-            if ((int)gameModes == 0)
+            if (gameModes == InfiniteRacer_GameModes.OneWay)
             {
                 labelResTrafficViolation.text = trafficViolationCnt.ToString();
                 labelResTrafficViolationPts.text = (trafficViolationCnt * PtsTrafficViolation).ToString();
@@ -750,7 +748,7 @@ public class InfRacer_GameManager : MonoBehaviour
     IEnumerator ResultCoinsEarned()
     {
         int coinsEarned = 0;
-        if ((int)gameModes == 0)
+        if (gameModes == InfiniteRacer_GameModes.OneWay)
         {
             // Coins add score/25, ten per close call, ten per km, ten per high-speed second and
             // the mode's own term. In OneWay that term is minus 100 per offence. For example,
@@ -1160,13 +1158,13 @@ public class InfRacer_GameManager : MonoBehaviour
 
         if (selectedId == GameData.CONTROL_TILT_ID)
         {
-            vehScript.SetControl(1);
+            vehScript.SetControl(GameData.CONTROL_TILT_ID);
             PanelTilt.SetActive(true);
             PanelTouch.SetActive(false);
         }
         else if (selectedId == GameData.CONTROL_TOUCH_ID)
         {
-            vehScript.SetControl(2);
+            vehScript.SetControl(GameData.CONTROL_TOUCH_ID);
             PanelTilt.SetActive(false);
             PanelTouch.SetActive(true);
         }

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class ChallengesManager : MonoBehaviour {
 
-int curItemCode=-1;    int curEnviId=-1;
+int curItemCode=-1;    int curChallengeNum=-1;
 public GameObject PanelUnlockPopup,PanelNotEnoughPopup;
 public GameObject[] EnviLocks;
 public Text[] enviPrice;
@@ -23,13 +23,12 @@ public Text labelUnlockAmt;
 	}
 
 public void  OnBackPressed(){
-// Array index is challengeNum minus one, so challenge numbers start at 1.
 Application.LoadLevel(GameData.SCENE_HOME);
 }
 public void LoadChallenge(int challengeNum){
-bool[] isLocked=PlayerPrefsX.GetBoolArray(GameData.PREFS_CHALLENGES_UNLOCKEDSTATUS);
-// A true entry in the stored array means unlocked, despite the name isLocked.
-if (isLocked[challengeNum-1])
+bool[] isUnlocked=PlayerPrefsX.GetBoolArray(GameData.PREFS_CHALLENGES_UNLOCKEDSTATUS);
+// Array index is challengeNum minus one, so challenge numbers start at 1.
+if (isUnlocked[challengeNum-1])
 {
 PlayerPrefs.SetInt("PREFS_SEL_CHALLENGE",challengeNum);
  Application.LoadLevel("SceneLoadingChallenge");  
@@ -41,17 +40,17 @@ ShowUnlockChallengePopup(challengeNum);
 
 
 //challenges unlocking
- public void ShowUnlockChallengePopup(int enviId){
+ public void ShowUnlockChallengePopup(int challengeNum){
   int totCoins=PlayerPrefs.GetInt("PREFS_TOT_COINS",0);
   
-  int amt=GameData.CHALLENGES_PRICE[enviId-1];
+  int amt=GameData.CHALLENGES_PRICE[challengeNum-1];
 
   if (amt<=totCoins){
   labelUnlockAmt.text="Would you like to Unlock\n this Challenge for ";
  labelUnlockAmt.text +=amt.ToString()+" coins ?";
   // Code 102 marks a pending challenge unlock for OnUnlockYesClicked.
   curItemCode=102;
-  curEnviId=enviId;
+  curChallengeNum=challengeNum;
   PanelUnlockPopup.SetActive(true);
   }
   else{
@@ -63,7 +62,7 @@ public void UnlockChallenge()
 {
   int totCoins=PlayerPrefs.GetInt("PREFS_TOT_COINS",0);
   
-  int amt=GameData.CHALLENGES_PRICE[curEnviId-1];
+  int amt=GameData.CHALLENGES_PRICE[curChallengeNum-1];
   
   // Coins are checked again at confirm time, so the balance cannot go negative.
   if(amt<=totCoins){
@@ -73,9 +72,9 @@ public void UnlockChallenge()
   labelTotCoins[0].text=deductedCoins.ToString();
   // Both coin labels must exist.
   labelTotCoins[1].text=deductedCoins.ToString();
-   bool[] isLocked =  PlayerPrefsX.GetBoolArray(GameData.PREFS_CHALLENGES_UNLOCKEDSTATUS);
-   isLocked[curEnviId-1]=true;
-      PlayerPrefsX.SetBoolArray(GameData.PREFS_CHALLENGES_UNLOCKEDSTATUS,isLocked);
+   bool[] isUnlocked =  PlayerPrefsX.GetBoolArray(GameData.PREFS_CHALLENGES_UNLOCKEDSTATUS);
+   isUnlocked[curChallengeNum-1]=true;
+      PlayerPrefsX.SetBoolArray(GameData.PREFS_CHALLENGES_UNLOCKEDSTATUS,isUnlocked);
        
        RefreshEnviStatus();
        PanelUnlockPopup.SetActive(false);
@@ -83,10 +82,10 @@ public void UnlockChallenge()
 }
 
 public void RefreshEnviStatus(){
- bool[] isLocked=PlayerPrefsX.GetBoolArray(GameData.PREFS_CHALLENGES_UNLOCKEDSTATUS);
+ bool[] isUnlocked=PlayerPrefsX.GetBoolArray(GameData.PREFS_CHALLENGES_UNLOCKEDSTATUS);
   // The stored array must hold at least as many entries as CHALLENGES_PRICE.
   for(int i=0;i<GameData.CHALLENGES_PRICE.Length;i++){
-   if (isLocked[i])
+   if (isUnlocked[i])
     {
     EnviLocks[i].SetActive(false);
       }

@@ -5,12 +5,12 @@ public class NextVehicleButton : MonoBehaviour
 {
 
 	GameObject garageManager;
-	GameObject vfxObj;
+	GameObject sfxObj;
 
 	void Awake() {
 
 		// Sound plays only when an object tagged "sfx" existed at Awake.
-		vfxObj = GameObject.FindGameObjectWithTag ( "sfx");
+		sfxObj = GameObject.FindGameObjectWithTag ( "sfx");
 	}
 
 
@@ -24,7 +24,7 @@ public class NextVehicleButton : MonoBehaviour
 
 	void OnClick() {
 
-		if ( vfxObj ) {
+		if ( sfxObj ) {
 
 			SFXManager.instance.PlayButton ();
 		}

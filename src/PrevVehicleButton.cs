@@ -4,14 +4,14 @@ using UnityEngine.UI;
 public class PrevVehicleButton : MonoBehaviour
 {
 	GameObject garageManager;
-	GameObject vfxObj;
+	GameObject sfxObj;
 
 	/// <summary>
 	/// A missing "sfx" object just skips the click sound.
 	/// </summary>
 	void Awake() {
 
-		vfxObj = GameObject.FindGameObjectWithTag ( "sfx");
+		sfxObj = GameObject.FindGameObjectWithTag ( "sfx");
 	}
 
 
@@ -24,7 +24,7 @@ public class PrevVehicleButton : MonoBehaviour
 
 	void OnClick() {
 
-		if ( vfxObj ) {
+		if ( sfxObj ) {
 
 			SFXManager.instance.PlayButton ();
 		}

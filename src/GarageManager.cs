@@ -818,15 +818,15 @@ public class GarageManager : MonoBehaviour {
 			return;
 		}
 
-		//BEECU Item
+		//Racing ECU Item
 		if (itemId == 1) {
-			bool[] tempBEECUStatus = PlayerPrefsX.GetBoolArray(GameData.PREFS_RACINGECU_STATUS);
-			if(tempBEECUStatus[currentVehId-1]){ // If he already purchased it, return
+			bool[] tempRacingECUStatus = PlayerPrefsX.GetBoolArray(GameData.PREFS_RACINGECU_STATUS);
+			if(tempRacingECUStatus[currentVehId-1]){ // If he already purchased it, return
 				return;
 			}
 		}else if (itemId == 2) {
-			bool[] tempCuEStatus = PlayerPrefsX.GetBoolArray(GameData.PREFS_CUSTOMEXHAUST_STATUS);
-			if(tempCuEStatus[currentVehId-1]){
+			bool[] tempCustomExhaustStatus = PlayerPrefsX.GetBoolArray(GameData.PREFS_CUSTOMEXHAUST_STATUS);
+			if(tempCustomExhaustStatus[currentVehId-1]){
 				return;
 			}
 		}else if (itemId == 3) {
@@ -1030,8 +1030,8 @@ public class GarageManager : MonoBehaviour {
 	public void RefreshUpgradesPurchaseStatus()
 	{
 
-		bool[] tempBEECUStatus = PlayerPrefsX.GetBoolArray (GameData.PREFS_RACINGECU_STATUS);
-		if (tempBEECUStatus[currentVehId-1]) {
+		bool[] tempRacingECUStatus = PlayerPrefsX.GetBoolArray (GameData.PREFS_RACINGECU_STATUS);
+		if (tempRacingECUStatus[currentVehId-1]) {
 			UpgradeItemsLockImgs[0].SetActive (false);
 			UpgradeItemSelectedImgs[0].SetActive (true);
 		}else{			
@@ -1039,8 +1039,8 @@ public class GarageManager : MonoBehaviour {
 			UpgradeItemSelectedImgs[0].SetActive (false);				
 		}
 
-		bool[] tempCuEStatus = PlayerPrefsX.GetBoolArray (GameData.PREFS_CUSTOMEXHAUST_STATUS);
-		if (tempCuEStatus[currentVehId-1]) {
+		bool[] tempCustomExhaustStatus = PlayerPrefsX.GetBoolArray (GameData.PREFS_CUSTOMEXHAUST_STATUS);
+		if (tempCustomExhaustStatus[currentVehId-1]) {
 			UpgradeItemsLockImgs[1].SetActive (false);
 			UpgradeItemSelectedImgs[1].SetActive (true);
 		}else{			
